@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shared base for staff. Simulator finds admins by Name, not by reference, so names must stay
-/// unique.
+/// Shared base for staff. Simulator finds admins and doctors by Name, not by reference, so names
+/// must stay unique.
 /// </summary>
 public abstract class NPC
 {

@@ -115,6 +115,7 @@ public class Simulator : MonoBehaviour
 
         startHour = 8;
         gameDay = 0;
+        UIManager.UpdateDay(gameDay);
         gameHour = startHour;
         gameMinute = 0;
         gameTime = 0.0f;
@@ -166,6 +167,8 @@ public class Simulator : MonoBehaviour
                             t.Effectiveness = Mathf.Min(1, t.Effectiveness + techRecoveryRate);
                         }
                     }
+
+                    UIManager.UpdateTechs(Technicians);
 
                     if (transmitting)
                     {
@@ -230,10 +233,16 @@ public class Simulator : MonoBehaviour
 
     /// <summary>
     /// Each task with an Admin owner costs that admin 0.05 happiness per tick. The owner is found
-    /// by Name and clamped at 0.
+    /// by Name and clamped at 0. A doctor, found by Name too, stops working while a task of theirs
+    /// is open, and activeDocs counts the doctors still working.
     /// </summary>
     void CalculateTasks()
     {
+        foreach (Doctor d in Doctors)
+        {
+            d.Active = true;
+        }
+
         foreach (Task t in tasks)
         {
             if (t.Owner is Admin)
@@ -251,9 +260,21 @@ public class Simulator : MonoBehaviour
             {
                 foreach (Doctor d in Doctors)
                 {
-                    d.Active = false;
-                    break;
+                    if (d.Name == t.Owner.Name)
+                    {
+                        d.Active = false;
+                        break;
+                    }
                 }
+            }
+        }
+
+        activeDocs = 0;
+        foreach (Doctor d in Doctors)
+        {
+            if (d.Active)
+            {
+                activeDocs++;
             }
         }
     }
@@ -334,14 +355,31 @@ public class Simulator : MonoBehaviour
             tm.Index = tMailIndex;
             tMailIndex++;
             tmails.Add(tm);
+            Task task = new Task();
+            task.Title = tmTitle;
+            task.Owner = sender;
+            tasks.Add(task);
             // Rebuilds the whole mail list each time a mail arrives.
             UIManager.UpdateMail(tmails);
         }
     }
 
+    /// <summary>
+    /// Removes the mail with this Index and its task. An index that matches no mail changes
+    /// nothing.
+    /// </summary>
     public void ClearMail(int mailIndex)
     {
-        
+        TMail tm = tmails.Find(m => m.Index == mailIndex);
+        if (tm == null)
+        {
+            return;
+        }
+
+        tmails.Remove(tm);
+        tasks.Remove(tasks.Find(t => t.Owner == tm.Sender && t.Title == tm.Title));
+        UIManager.UpdateNotifications(0, UIManager.GetNotificationCount(0) - 1);
+        UIManager.UpdateMail(tmails);
     }
 
     /// <summary>
@@ -448,8 +486,8 @@ public class Simulator : MonoBehaviour
     }
 
     /// <summary>
-    /// gameMinute is already 0 because the day only ends when the hour rolls over. Infection and
-    /// admin happiness carry over to the next day.
+    /// The clock goes back to 8:00 AM, also after a game over in mid-hour. Infection and admin
+    /// happiness carry over to the next day.
     /// </summary>
     public void NextDay()
     {
@@ -459,6 +497,7 @@ public class Simulator : MonoBehaviour
         }
 
         gameHour = startHour;
+        gameMinute = 0;
         gameDay += 1;
         UIManager.UpdateClock(gameHour, gameMinute);
         UIManager.UpdateDay(gameDay);
@@ -477,6 +516,8 @@ public class Simulator : MonoBehaviour
                 funds += 50 + (int)(1000 * ad.Happiness);
             }
         }
+
+        UIManager.UpdateFunds(funds, numTechs, maxTechs);
 
         GS = GameState.Results;
         UIManager.ShowResults();
