@@ -103,7 +103,7 @@ public class GameTests
         }
 
         Tick(player);
-        Assert.Equal((int)Field(player, "numDocs") - DoctorsWithMail(player, doctors).Count, (int)Field(player, "activeDocs"));
+        AssertDoctorsWithMailAreOffWork(player, doctors);
         string first = Children(ui.MailList.transform, "MailPanel")[0].name;
         int count = ui.GetNotificationCount(0);
         player.Run("clear " + first.Split(' ')[1]);
@@ -115,7 +115,7 @@ public class GameTests
 
         ClearAllMail(player);
         Tick(player);
-        Assert.Equal((int)Field(player, "numDocs") - DoctorsWithMail(player, doctors).Count, (int)Field(player, "activeDocs"));
+        AssertDoctorsWithMailAreOffWork(player, doctors);
     }
 
     [Fact]
@@ -233,6 +233,14 @@ public class GameTests
         {
             player.Run("clear " + mail.name.Split(' ')[1]);
         }
+    }
+
+    /// <summary>
+    /// Each doctor with open mail is off work, and every other doctor works.
+    /// </summary>
+    private static void AssertDoctorsWithMailAreOffWork(Player player, List<string> doctors)
+    {
+        Assert.Equal((int)Field(player, "numDocs") - DoctorsWithMail(player, doctors).Count, (int)Field(player, "activeDocs"));
     }
 
     private static HashSet<string> DoctorsWithMail(Player player, List<string> doctors)
