@@ -194,9 +194,9 @@ public class Simulator : MonoBehaviour
                     }
                 }
 
-                // Checked every frame, outside the tick. EndDay leaves Playing, so it fires once,
-                // though it can follow GameOver in the same frame.
-                if (gameHour >= 17)
+                // Checked every frame, outside the tick. EndDay and GameOver leave Playing, so it
+                // fires once, and not after a GameOver in the same frame.
+                if (GS == GameState.Playing && gameHour >= 17)
                 {
                     EndDay();
                 }
