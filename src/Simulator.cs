@@ -153,7 +153,7 @@ public class Simulator : MonoBehaviour
                     // Net change per tick is +50 − ceil(50 × activeDocs/numDocs). With 6 of 10
                     // doctors active that is +50 − 30 = +20, and the score never drops below 0.
                     infectionScore += infectionRate;
-                    float docPercent = (float)activeDocs / (float)numDocs;
+                    float docPercent = (float)activeDocs / numDocs;
                     infectionScore = Mathf.Max(0, infectionScore - (int)Mathf.Ceil(docEffectiveness * docPercent));
 
                     foreach (Tech t in Technicians)

@@ -206,7 +206,7 @@ public class UIManager : MonoBehaviour
 
         foreach (TMail m in mails)
         {
-            GameObject mp = Instantiate(MailPanel, mailList.transform);
+            GameObject mp = Instantiate(MailPanel, mailList);
             mp.name = "MailPanel " + m.Index;
             mp.transform.Find("MailTitle").GetComponent<Text>().text = m.Title;
             mp.transform.Find("MailContent").GetComponent<Text>().text = m.Content;

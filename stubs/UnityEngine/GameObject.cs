@@ -98,14 +98,6 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform
-        {
-            get
-            {
-                return owner.transform;
-            }
-        }
-
         /// <summary>
         /// A component goes by the name of its object.
         /// </summary>
